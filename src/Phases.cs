@@ -1,0 +1,5 @@
+public enum Phases
+{
+    PLAN_PHASE_1,
+    PLAN_PHASE_2,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a summoning plate.
+/// </summary>
+public class SummonParticle : MonoBehaviour
+{
+}
