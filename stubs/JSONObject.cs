@@ -22,13 +22,6 @@ public class JSONObject
                 list.Add(new JSONObject(property.Value));
             }
         }
-        else if (element.ValueKind == JsonValueKind.Array)
-        {
-            foreach (JsonElement item in element.EnumerateArray())
-            {
-                list.Add(new JSONObject(item));
-            }
-        }
         else
         {
             str = element.ValueKind == JsonValueKind.String ? element.GetString() : element.GetRawText();

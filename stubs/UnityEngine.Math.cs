@@ -38,16 +38,15 @@ namespace UnityEngine
 
     public static class ColorUtility
     {
-        /// <summary>Reads "#rrggbb" or "#rrggbbaa".</summary>
+        /// <summary>Reads "#rrggbb".</summary>
         public static bool TryParseHtmlString(string html, out Color color)
         {
             color = default;
-            if (!html.StartsWith("#") || html.Length != 7 && html.Length != 9 || !uint.TryParse(html.Substring(1), NumberStyles.HexNumber, null, out uint v))
+            if (!html.StartsWith("#") || html.Length != 7 || !int.TryParse(html.Substring(1), NumberStyles.HexNumber, null, out int v))
             {
                 return false;
             }
-            if (html.Length == 7) { v = v << 8 | 0xff; }
-            color = new Color((v >> 24) / 255f, (v >> 16 & 0xff) / 255f, (v >> 8 & 0xff) / 255f, (v & 0xff) / 255f);
+            color = new Color((v >> 16) / 255f, (v >> 8 & 0xff) / 255f, (v & 0xff) / 255f);
             return true;
         }
     }

@@ -24,7 +24,7 @@ namespace UnityEngine
 
         /// <summary>Takes effect at the end of the frame.</summary>
         public static void Destroy(Object obj) => Host.destroyQueue.Add(obj);
-        public static void DontDestroyOnLoad(Object obj) => (obj as GameObject ?? ((Component)obj).gameObject).kept = true;
+        public static void DontDestroyOnLoad(Object obj) => ((GameObject)obj).kept = true;
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object =>
             Host.roots.ToArray().SelectMany(root => root.tree()).SelectMany(g => g.components).OfType<T>().ToArray();
