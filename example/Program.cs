@@ -225,8 +225,8 @@ public static class Scenes
         GameObject WorldMap(string name, (string level, int card)[] levels)
         {
             GameObject map = Host.MakePrefab(new GameObject(name));
-            Node("previous world", map, typeof(BoxCollider), typeof(MapButton)).GetComponent<MapButton>().direction = -1;
-            map.GetComponentInChildren<MapButton>().transform.localPosition = new Vector3(-6, 0, 0);
+            MapButton previous = Node("previous world", map, typeof(BoxCollider), typeof(MapButton)).GetComponent<MapButton>();
+            (previous.direction, previous.transform.localPosition) = (-1, new Vector3(-6, 0, 0));
             LevelButton[] buttons = levels.Select(l =>
             {
                 GameObject node = Node(l.level, map, typeof(MeshRenderer), typeof(LineRenderer), typeof(BoxCollider), typeof(LevelButton));

@@ -39,7 +39,8 @@ public class JSONObject
 
     public bool GetField(out string field, string name, string fallback)
     {
-        field = GetField(name)?.str ?? fallback;
-        return GetField(name) != null;
+        JSONObject found = GetField(name);
+        field = found?.str ?? fallback;
+        return found != null;
     }
 }

@@ -192,9 +192,9 @@ namespace UnityEngine
             width = image.Width;
             height = image.Height;
             pixels = new Color[width * height];
+            byte[] d = image.Data;
             for (int i = 0; i < pixels.Length; i++)
             {
-                byte[] d = image.Data;
                 pixels[(height - 1 - i / width) * width + i % width] = new Color(d[4 * i] / 255f, d[4 * i + 1] / 255f, d[4 * i + 2] / 255f, d[4 * i + 3] / 255f);
             }
             return true;

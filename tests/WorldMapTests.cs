@@ -9,18 +9,17 @@ using Object = UnityEngine.Object;
 public class WorldMapTests
 {
     static object Sent() => NetworkController.current.gamesocket.sent.Last();
-    static LevelButton Level(string level) => Scenes.Level(level);
     static string State(LevelButton b) => $"{b.unlocked} {b.playable} {b.isBoss} {b.GetComponentInChildren<TextMesh>().text} {b.GetComponent<LineRenderer>().positionCount}";
 
     [Fact]
     public void ShowsAWorldFromTheProgress()
     {
         Scenes.LevelSelect("1.1.1 1.1.2 1.1.3");
-        Assert.Equal("True False False 1 3", State(Level("1.1")));
-        Assert.Equal("True False True Boss 2", State(Level("1.3")));
-        Assert.Equal(SingleplayerManager.current.nextButton.position + new Vector3(0, -0.2f, 0), Level("1.3").GetComponent<LineRenderer>().GetPosition(1));
-        Assert.Equal("False True False 1 2", State(Level("2.1")));
-        Assert.Equal("False False True Boss 0", State(Level("2.2")));
+        Assert.Equal("True False False 1 3", State(Scenes.Level("1.1")));
+        Assert.Equal("True False True Boss 2", State(Scenes.Level("1.3")));
+        Assert.Equal(SingleplayerManager.current.nextButton.position + new Vector3(0, -0.2f, 0), Scenes.Level("1.3").GetComponent<LineRenderer>().GetPosition(1));
+        Assert.Equal("False True False 1 2", State(Scenes.Level("2.1")));
+        Assert.Equal("False False True Boss 0", State(Scenes.Level("2.2")));
         Assert.Equal(2, Object.FindObjectsOfType<MapButton>().Length);
         Assert.Equal(9, Camera.main.orthographicSize);
 
@@ -51,15 +50,15 @@ public class WorldMapTests
     {
         Scenes.LevelSelect("1.1.1");
         LevelSelectCamera select = LevelSelectCamera.current;
-        Scenes.Click(Level("1.3").transform);
+        Scenes.Click(Scenes.Level("1.3").transform);
         Assert.Equal("1.1.3 Dragon", select.enemy_name.text);
         Assert.True(select.enemy_image.gameObject.activeSelf && select.enemy_name.transform.parent.gameObject.activeSelf);
         Assert.False(select.start_button.gameObject.activeSelf);
         MeshRenderer selector = Object.FindObjectOfType<ButtonConnector>().selector.GetComponent<MeshRenderer>();
         Assert.True(selector.enabled);
-        Assert.Equal(Level("1.3").transform.position + new Vector3(0, -0.5f, 1), selector.transform.position);
+        Assert.Equal(Scenes.Level("1.3").transform.position + new Vector3(0, -0.5f, 1), selector.transform.position);
 
-        Scenes.Click(Level("1.1").transform);
+        Scenes.Click(Scenes.Level("1.1").transform);
         Assert.Equal("The First Steps", select.enemy_name.text);
         Assert.False(select.enemy_image.gameObject.activeSelf);
         Assert.True(select.start_button.gameObject.activeSelf);
@@ -68,7 +67,7 @@ public class WorldMapTests
         Assert.False(select.enemy_name.transform.parent.gameObject.activeSelf || selector.enabled);
 
         TouchHelper.isOverMenuItem = true;
-        Scenes.Click(Level("1.2").transform);
+        Scenes.Click(Scenes.Level("1.2").transform);
         TouchHelper.isOverMenuItem = false;
         Assert.Equal("1.1.1", select.level_selected);
     }
@@ -77,11 +76,11 @@ public class WorldMapTests
     public void StartsTheSelectedLevel()
     {
         Scenes.LevelSelect("1.1.1");
-        Scenes.Click(Level("1.1").transform);
+        Scenes.Click(Scenes.Level("1.1").transform);
         LevelSelectCamera.current.PlaySingleplayer();
         PlayCustomSingleplayerPacket packet = Assert.IsType<PlayCustomSingleplayerPacket>(Sent());
         Assert.Equal(("1.1.1", "1 1 2", "maps/forest_1", 1, 10), (packet.level, packet.deck, packet.map, packet.monster, packet.intelligence));
-        Scenes.Click(Level("1.2").transform);
+        Scenes.Click(Scenes.Level("1.2").transform);
         LevelSelectCamera.current.PlaySingleplayer();
         Assert.Equal(("1.1.2", ""), (((PlayCustomSingleplayerPacket)Sent()).level, ((PlayCustomSingleplayerPacket)Sent()).map));
 
@@ -89,7 +88,7 @@ public class WorldMapTests
         Assert.Equal("1.1.2", Assert.IsType<PlaySingleplayerPacket>(Sent()).level);
 
         Scenes.LevelSelect("1.1.1", "saved game");
-        Scenes.Click(Level("1.2").transform);
+        Scenes.Click(Scenes.Level("1.2").transform);
         LevelSelectCamera.current.PlaySingleplayer();
         Assert.Equal("1.1.2", Assert.IsType<PlaySingleplayerPacket>(Sent()).level);
     }
@@ -101,7 +100,7 @@ public class WorldMapTests
         Scenes.Click(SingleplayerManager.current.nextButton);
         Assert.Equal(1, SingleplayerManager.current.currentWorld);
         Assert.Equal(new[] { "1.1", "1.2" }, Object.FindObjectsOfType<LevelButton>().Select(b => b.level));
-        Assert.True(Level("1.1").playable);
+        Assert.True(Scenes.Level("1.1").playable);
         Assert.Equal(new[] { -1 }, Object.FindObjectsOfType<MapButton>().Select(b => b.direction));
 
         Scenes.Click(SingleplayerManager.current.previousButton);
