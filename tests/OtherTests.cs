@@ -37,6 +37,10 @@ public class OtherTests
         Assert.Equal((2, new Vector3(3, -0.4f, 0.8f)), (Line(2).positionCount, Line(2).GetPosition(0)));
         Assert.Equal((3, new Vector3(12, -0.4f, 0.8f), new Vector3(21, -0.2f, 0)), (Line(5).positionCount, Line(5).GetPosition(0), Line(5).GetPosition(2)));
         Assert.Equal(0, Line(6).positionCount);
+
+        nodes[5].level = "0";
+        nodes[5].DoUpdate();
+        Assert.Equal(("0", 0), (nodes[5].GetComponentInChildren<TextMesh>().text, Line(5).positionCount));
     }
 
     [Fact]

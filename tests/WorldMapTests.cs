@@ -26,6 +26,12 @@ public class WorldMapTests
         Scenes.LevelSelect("");
         Assert.Equal(new[] { "1.1", "1.3", "2.1", "2.2" }, Object.FindObjectsOfType<LevelButton>().Select(b => b.level));
         Assert.Equal(new[] { -1 }, Object.FindObjectsOfType<MapButton>().Select(b => b.direction));
+
+        GameObject world1 = SingleplayerManager.current.worldMaps[0];
+        Object.Instantiate(world1.GetComponentInChildren<LevelButton>().gameObject, world1.transform).GetComponent<LevelButton>().level = "tutorial";
+        SingleplayerManager.current.NextWorld();
+        SingleplayerManager.current.PreviousWorld();
+        Assert.Equal("True False False Tutorial 0", State(Scenes.Level("tutorial")));
     }
 
     [Fact]
